@@ -90,7 +90,7 @@ public class HomeControl : MonoBehaviour
     private void UpdateTxtTotalScore()
     {
         totalScore = 0;
-        for (int i = 0; i < GameConfig.Instance.levels.Count; i++)
+        for (int i = 0; i < GameConfig.Instance.levels.Length; i++)
         {
             totalScore += GameConfig.Instance.levels[i].Score;
         }
