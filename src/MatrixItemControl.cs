@@ -152,10 +152,9 @@ public class MatrixItemControl : MonoBehaviour, Interface.OnItem
             }
         }
 
-        if (GameControl.Instance.SearchSuggest())
-        {
-           StartCoroutine(Utillib.Instance.WaitSecond(0.5f, AnimationShowMatrixItem));
-        }
+        // A board with no move is reshuffled by SearchSuggest, and is revealed all the same.
+        GameControl.Instance.SearchSuggest();
+        StartCoroutine(Utillib.Instance.WaitSecond(0.5f, AnimationShowMatrixItem));
     }
 
     public void AnimationShowMatrixItem()
