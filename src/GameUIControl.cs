@@ -61,7 +61,7 @@ public class GameUIControl : MonoBehaviour
         }
         // If the stored score already meets the best-score default, the badge keeps its scene
         // state and later ShowIconBestScore calls do nothing.
-        if (GameConfig.Instance.GetLevelDataCurrent().score >= GameConfig.Instance.GetLevelDataCurrent().GetBestScoreDefault())
+        if (GameConfig.Instance.GetLevelDataCurrent().Score >= GameConfig.Instance.GetLevelDataCurrent().GetBestScoreDefault())
         {
             isShowIconBestScore = true;
         }
