@@ -1,9 +1,29 @@
 // Drives the game through the host, as `dotnet run --project example` does.
+using System;
 using System.Collections;
+using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Each test starts a fresh game; a script that throws on the way fails the test.</summary>
+public abstract class GameTest : IDisposable
+{
+    readonly StringWriter log = new StringWriter();
+
+    protected GameTest()
+    {
+        Console.SetError(log);
+    }
+
+    public void Dispose()
+    {
+        Console.SetError(new StreamWriter(Console.OpenStandardError()) { AutoFlush = true });
+        Assert.DoesNotContain("Exception", log.ToString());
+    }
+}
 
 static class Play
 {
@@ -13,11 +33,30 @@ static class Play
         PlayerPrefs.DeleteAll();
         foreach (var (key, value) in prefs) PlayerPrefs.SetInt(key, value);
         Host.Start();
+        // The same boards every run.
+        Utillib.Instance.random = new System.Random(1);
     }
 
     public static void Do(params string[] commands)
     {
         foreach (string command in commands) Host.Command(command);
+    }
+
+    /// <summary>What the commands print: sounds, ads, URLs, the store and the screen.</summary>
+    public static string Printed(params string[] commands)
+    {
+        TextWriter console = Console.Out;
+        var printed = new StringWriter();
+        Console.SetOut(printed);
+        try
+        {
+            Do(commands);
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        return printed.ToString();
     }
 
     /// <summary>Home, Play, and the board revealed with its countdown running.</summary>
@@ -41,5 +80,30 @@ static class Play
     {
         while (GameControl.Instance.CountItem > 0) MatchHint();
         Do("wait 3");
+    }
+
+    public static Item[,] Matrix => MatrixItemControl.Instance.matrixItem;
+
+    /// <summary>The board as rows of tile keys, '.' where empty.</summary>
+    public static string[] Board() => Enumerable.Range(0, Matrix.GetLength(0)).Select(r => string.Concat(
+        Enumerable.Range(0, Matrix.GetLength(1)).Select(c => Matrix[r, c] != null ? (char)('A' + Matrix[r, c].keyIndex) : '.'))).ToArray();
+
+    /// <summary>Puts a board of the current level's size in place: a letter is a tile of that key.</summary>
+    public static void SetBoard(params string[] rows)
+    {
+        for (int r = 0; r < rows.Length; r++)
+            for (int c = 0; c < rows[r].Length; c++)
+            {
+                Matrix[r, c] = null;
+                if (rows[r][c] == '.') continue;
+                Item item = new GameObject("test item").AddComponent<Item>();
+                item.bgLight = new GameObject("bgLight").AddComponent<UnityEngine.UI.Image>();
+                item.bgLight.transform.parent = item.transform;
+                item.transform.position = MatrixItemControl.Instance.matrixVector[r, c];
+                item.rowIndex = r;
+                item.columnIndex = c;
+                item.keyIndex = rows[r][c] - 'A';
+                Matrix[r, c] = item;
+            }
     }
 }
