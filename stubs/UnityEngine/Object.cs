@@ -69,7 +69,7 @@ namespace UnityEngine
         public Transform transform => (Transform)components[0];
         public GameObject gameObject => this;
         public bool activeSelf => active;
-        public bool activeInHierarchy => active && !destroyed && (parent == null || parent.activeInHierarchy);
+        internal bool activeInHierarchy => active && !destroyed && (parent == null || parent.activeInHierarchy);
 
         public void SetActive(bool value)
         {

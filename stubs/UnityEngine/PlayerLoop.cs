@@ -12,7 +12,7 @@ namespace UnityEngine
 {
     public static class PlayerLoop
     {
-        public const float step = 0.02f;
+        const float step = 0.02f;
         internal static float time;
         internal static int frame;
         internal static bool building;
@@ -27,7 +27,7 @@ namespace UnityEngine
         /// One frame: Start of new behaviours, Update, coroutines, tweens, scene loading, layout,
         /// OnRenderObject, then the destroys of the frame.
         /// </summary>
-        public static void Step()
+        static void Step()
         {
             frame++;
             time += step;

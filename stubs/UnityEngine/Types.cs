@@ -23,7 +23,6 @@ namespace UnityEngine
         public static Vector3 one => new Vector3(1, 1, 1);
         public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y);
         internal static Vector3 Lerp(Vector3 a, Vector3 b, float t) => new Vector3(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t);
-        public override string ToString() => $"({x:F1}, {y:F1}, {z:F1})";
     }
 
     public struct Vector2

@@ -69,6 +69,6 @@ namespace UnityEngine.Events
         Action<T> listeners;
 
         public void AddListener(Action<T> call) => listeners += call;
-        public void Invoke(T arg) => listeners?.Invoke(arg);
+        internal void Invoke(T arg) => listeners?.Invoke(arg);
     }
 }
