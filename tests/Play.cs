@@ -78,7 +78,7 @@ static class Play
 
     public static void WinLevel()
     {
-        while (GameControl.Instance.CountItem > 0) MatchHint();
+        for (int pairs = GameControl.Instance.CountItem / 2; pairs > 0; pairs--) MatchHint();
         Do("wait 3");
     }
 
