@@ -78,6 +78,19 @@ public class AdMobAds : MonoBehaviour
 
     public void ShowInterstitial(MyTween.CallBack onClosed)
     {
+        int removeAds = PlayerPrefs.GetInt("remove_ads", Utillib.FALSE);
+        // Remove-ads skips the interstitial; onClosed still runs so the caller goes on.
+        if (removeAds == Utillib.TRUE)
+        {
+            DEBUG.Log("AdMobAds", "ShowInterstitial Skipped : removeAds = " + removeAds);
+            if (onClosed != null)
+            {
+                onClosed();
+            }
+
+            return;
+        }
+
         interstitialClosed = onClosed;
         interstitial.Show();
     }

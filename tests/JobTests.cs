@@ -305,9 +305,10 @@ public class JobTests : GameTest
 
         UnityPurchasing.CompletePurchaseForTest("remove_ads");
         Assert.False(shop.btnRemoveAds.activeSelf);
-        bool failed = false;
-        UnityAds.Instance.ShowVideo(UnityAds.PlacementIdVideo, null, null, () => failed = true);
-        Assert.True(failed);
+        Play.Do("PopupControl.CloseShopClick", "HomeControl.PlayClick", "wait 3");
+        Play.WinLevel();
+        Assert.DoesNotContain("[ad]", Play.Printed("Win.NextWinClick", "wait 1"));
+        Assert.Equal("Level 2", GameUIControl.Instance.txtLevel.text);
     }
 
     [Fact]
