@@ -137,7 +137,7 @@ public class PopupControl : MonoBehaviour
         });
     }
 
-    // Menu and Replay of the failed, pause and all-levels popups
+    // Menu of the failed, pause and all-levels popups; Replay of the failed and pause popups
     public void MenuClick(GameObject item)
     {
         MyTween.AnimButtonClickScaleUpToDown(item, BackMenu);

@@ -37,20 +37,29 @@ static class Play
         Utillib.Instance.random = new System.Random(1);
     }
 
+    /// <summary>Runs the commands; one that the host answers with "? command: message" (it threw,
+    /// or names no button) fails the test.</summary>
     public static void Do(params string[] commands)
     {
-        foreach (string command in commands) Host.Command(command);
+        foreach (string command in commands)
+        {
+            string printed = Capture(() => Host.Command(command));
+            Console.Write(printed);
+            Assert.DoesNotContain("? " + command + ": ", printed);
+        }
     }
 
     /// <summary>What the commands print: sounds, ads, URLs, the store and the screen.</summary>
-    public static string Printed(params string[] commands)
+    public static string Printed(params string[] commands) => Capture(() => Do(commands));
+
+    static string Capture(Action run)
     {
         TextWriter console = Console.Out;
         var printed = new StringWriter();
         Console.SetOut(printed);
         try
         {
-            Do(commands);
+            run();
         }
         finally
         {
