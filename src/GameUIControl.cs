@@ -199,6 +199,10 @@ public class GameUIControl : MonoBehaviour
     }
     public void TimeClick(GameObject gameObject)
     {
+        if (EventControl.isLockedClickOnGameUIControl)
+        {
+            return;
+        }
         MyTween.AnimButtonClickScaleUpToDown(gameObject, delegate ()
         {
             if (Database.Instance.TimeCount > 0)
@@ -324,7 +328,7 @@ public class GameUIControl : MonoBehaviour
             {
                 GameControl.Instance.GameOver();
             }).SetId("TIME");
-        });
+        }).SetId("TIME");
     }
 
     private void ShowTime(int time, float amount, float startAmount)
@@ -443,7 +447,7 @@ public class GameUIControl : MonoBehaviour
              _isRunFullTime = false;
              EventControl.isLockedClickOnGameUIControl = false;
              StartCountDownTime(_saveTime);
-         });
+         }).SetId("TIME");
     }
     public void ShowIconBestScore()
     {

@@ -77,7 +77,7 @@ public class LoadScene : MonoBehaviour
             loadingCounterTime += Time.deltaTime;
 
             // Once loading reaches 0.9, the bar is animated to 0.98 over 1s before the scene is
-            // activated, so the bar always visibly fills.
+            // activated, so the bar visibly fills; a load slower than 2s skips this.
             if (asy.progress >= 0.9f)
             {
                 if (isStartActiveScene)
@@ -87,8 +87,8 @@ public class LoadScene : MonoBehaviour
                 else
                 {
                     // The fill animation only starts if the 0.9 mark is reached within 2s of the
-                    // load starting. After that, isStartActiveScene is set only by the animation's
-                    // completion.
+                    // load starting, and then isStartActiveScene is set by its completion. A
+                    // slower load is activated at once.
                     if (loadingCounterTime < 2f && !isStartAnim)
                     {
                         isStartAnim = true;
@@ -97,6 +97,10 @@ public class LoadScene : MonoBehaviour
                         {
                             isStartActiveScene = true;
                         });
+                    }
+                    else if (!isStartAnim)
+                    {
+                        isStartActiveScene = true;
                     }
                 }
             }

@@ -172,7 +172,7 @@ public class MatrixItemControl : MonoBehaviour, Interface.OnItem
         // one, so a 4x4 board finishes its delays 0.15s after the starting timeDelay.
         for (int point = listPoint.Count - 1; point > -1; point--)
         {
-            int indexRandom = Utillib.Instance.random.Next(0, point);
+            int indexRandom = Utillib.Instance.random.Next(0, point + 1);
             Point p = (Point)listPoint[indexRandom];
             listPoint.RemoveAt(indexRandom);
             matrixItem[p.rowIndex, p.columnIndex].transform.DOScale(1f, 0.2f).SetDelay(GameControl.Instance.timeDelay);
@@ -302,12 +302,12 @@ public class MatrixItemControl : MonoBehaviour, Interface.OnItem
             {
                 for (int i = listMatrixItem.Count - 1; i > -1; i--)
                 {
-                    int index1 = Utillib.Instance.random.Next(0, i);
+                    int index1 = Utillib.Instance.random.Next(0, i + 1);
                     Item item1 = (Item)listMatrixItem[index1];
                     listMatrixItem.RemoveAt(index1);
                     i--;
 
-                    int index2 = Utillib.Instance.random.Next(0, i);
+                    int index2 = Utillib.Instance.random.Next(0, i + 1);
                     Item item2 = (Item)listMatrixItem[index2];
                     listMatrixItem.RemoveAt(index2);
 

@@ -42,11 +42,11 @@ public class Pair : MonoBehaviour
                 itemGameObject.SetActiveBgLight(true);
                 Effects.Instance.ShowEffectItemSelect(itemGameObject);
                 
-                // second is assigned only after the scale-out so Clear also shrinks this item
-                // back.
+                // second is assigned before the scale-out, so a tap during it finds the pair full,
+                // and Clear also shrinks this item back.
+                second = itemGameObject;
                 Effects.Instance.ScaleOut(itemGameObject.gameObject, (() =>
                 {
-                    second = itemGameObject;
                     Clear((() =>
                     {
                         Debug.Log("Không cùng ID, gán đối tượng này vào First");

@@ -18,6 +18,14 @@ public class JobTests : GameTest
         Assert.Equal(1f, LoadScene.Instance.progressBar.fillAmount);
         Assert.True(GameConfig.Instance != null && Database.Instance != null && EffectsSound.Instance != null);
         Assert.True(UnityAds.Instance != null && AdMobAds.Instance != null && PurchaserManager.Instance != null);
+
+        // A second copy of the Loading scene destroys its duplicates and leaves the kept ones in place.
+        Database database = Database.Instance;
+        GameConfig config = GameConfig.Instance;
+        LoadScene.Instance.StartScene("Loading");
+        Play.Do("wait 2");
+        Assert.Same(database, Database.Instance);
+        Assert.Same(config, GameConfig.Instance);
     }
 
     [Fact]
@@ -176,7 +184,14 @@ public class JobTests : GameTest
 
         Play.Do("wait 10");
         Assert.True(Popups.popupContinue.activeSelf);
-        Play.Do("PopupControl.ContinueClick", "wait 0");
+        // Paused while the bar refills for the continue: the refill waits for Resume too.
+        Popups.ContinueClick(Popups.gameObject);
+        PlayerLoop.Run(0.4f);
+        Play.Do("GameUIControl.PauseClick");
+        float refilling = ui.GetAmount();
+        Play.Do("wait 3");
+        Assert.Equal(refilling, ui.GetAmount());
+        Play.Do("PopupControl.ResumeClick", "wait 0");
         Assert.False(GameControl.Instance.IsGameOver);
         Assert.InRange(ui.GetAmount(), 0.45f, 0.5f);
 
@@ -197,7 +212,8 @@ public class JobTests : GameTest
         Assert.Equal(2, Database.Instance.SuggestCount);
         Assert.Equal(14, GameControl.Instance.CountItem);
 
-        Play.Do("wait 5", "GameUIControl.TimeClick", "wait 0.2");
+        // A second click while the bar refills spends nothing.
+        Play.Do("wait 5", "GameUIControl.TimeClick", "GameUIControl.TimeClick", "wait 0.2");
         Assert.Equal(2, Database.Instance.TimeCount);
         Assert.InRange(GameUIControl.Instance.GetAmount(), 0.95f, 0.99f);
 
@@ -228,6 +244,16 @@ public class JobTests : GameTest
         Assert.False(Popups.popupPause.activeSelf);
         Assert.True(GameUIControl.Instance.GetAmount() < left);
         Assert.False(EventControl.isLockedClickOnItem);
+
+        // Paused while the time booster refills the bar: the refill waits for Resume too.
+        GameUIControl.Instance.TimeClick(GameUIControl.Instance.gameObject);
+        PlayerLoop.Run(0.4f);
+        Play.Do("GameUIControl.PauseClick");
+        left = GameUIControl.Instance.GetAmount();
+        Play.Do("wait 3");
+        Assert.Equal(left, GameUIControl.Instance.GetAmount());
+        Play.Do("PopupControl.ResumeClick", "wait 1");
+        Assert.True(GameUIControl.Instance.GetAmount() < 1);
 
         Play.Do("GameUIControl.PauseClick", "PopupControl.MenuClick", "wait 1");
         Assert.True(HomeControl.Instance != null);

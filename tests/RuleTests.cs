@@ -76,6 +76,15 @@ public class RuleTests : GameTest
             Assert.NotNull(Play.Matrix[1, 1]);
             Assert.False(Play.Matrix[1, 1].bgLight.gameObject.activeSelf);
         }
+
+        // A tap while the mismatched second tile still scales out is not taken as a new second.
+        Play.Matrix[1, 1].OnClick();
+        Play.Matrix[1, 2].OnClick();
+        PlayerLoop.Run(0.1f);
+        Play.Matrix[4, 4].OnClick();
+        Play.Do("wait 1");
+        Assert.True(pair.first == null && pair.second == null);
+        Assert.False(Play.Matrix[4, 4].bgLight.gameObject.activeSelf);
     }
 
     [Fact]
